@@ -31,7 +31,7 @@ namespace Torvoza.ReachViewCSVToEZSurvXMLProject.Tests
         public void CSVConvertsToProjectXML()
         {
             string strCSV = WriteCSV(Header,
-                "P1,-71.2080,46.8139,55.123,2019-03-12 14:30:00.000 UTC+00:00,2019-03-12 14:31:00.000 UTC+00:00,FIX,0.02,60,1.800,m",
+                "P1,-71.2080,46.8139,55.123,2019-03-12 14:30:00.007 UTC+00:00,2019-03-12 14:31:00.000 UTC+00:00,FIX,0.02,60,1.800,m",
                 "",
                 "P2,-71.2090,46.8140,56.000,2019-03-12 16:40:00.000 UTC+02:00,2019-03-12 16:41:30.000 UTC+02:00,FLOAT,0.35,90,2.000,m");
             string strXML = Path.Combine(strFolder, "points.xml");
@@ -47,7 +47,7 @@ namespace Torvoza.ReachViewCSVToEZSurvXMLProject.Tests
             Assert.Equal("P1", sites[0].Attributes["Id"].Value);
             Assert.Equal("1", sites[0].Attributes["OnPozId"].Value);
             Assert.Equal("2044", sites[0].SelectSingleNode("TimeCoverage/StartTime/@GPSWeek").Value);
-            Assert.Equal("225018", sites[0].SelectSingleNode("TimeCoverage/StartTime/@GPSSecond").Value);
+            Assert.Equal("225018.007", sites[0].SelectSingleNode("TimeCoverage/StartTime/@GPSSecond").Value);
             Assert.Equal("225078", sites[0].SelectSingleNode("TimeCoverage/EndTime/@GPSSecond").Value);
             Assert.Equal(Math.Sqrt(0.0002), double.Parse(sites[0].SelectSingleNode("StandardDeviation/@Latitude").Value), 12);
             Assert.Equal("1.8", sites[0].SelectSingleNode("Antenna/@Height").Value);

@@ -23,6 +23,7 @@ namespace Torvoza.ReachViewCSVToEZSurvXMLProject.Tests
             Assert.Equal(225000.0, noLeap.Second);
 
             Assert.Equal(new DateTime(2019, 3, 12, 14, 30, 0), VGPSTimeConverter.GPS2UTC(new VGPSTime(2044, 225018)));
+            Assert.Equal(new DateTime(2019, 3, 12, 14, 30, 0, 1), VGPSTimeConverter.GPS2UTC(new VGPSTime(2044, 225018.001)));
 
             // Saturday 23:59:50 UTC plus 18 s is second 8 of the next week.
             VGPSTime weekEnd = VGPSTimeConverter.UTC2GPS(new DateTime(2019, 3, 16, 23, 59, 50, DateTimeKind.Utc));

@@ -160,8 +160,8 @@ namespace Torvoza.Framework.GNSS
         private const double cdGPSSecondPerWeek = 7.0 * 24.0 * 3600.0;
 
         /// <summary>
-        /// Time is held as whole milliseconds in the week, so seconds are truncated to the
-        /// millisecond when set.
+        /// Time is held as whole milliseconds in the week, so seconds are rounded to the
+        /// nearest millisecond when set.
         /// </summary>
         private short iGPSWeek;
         private long iGPSMillisecond;
@@ -178,8 +178,8 @@ namespace Torvoza.Framework.GNSS
         public double Second
         {
             get { return iGPSMillisecond / cdMSecs; }
-            // The cast truncates toward zero: 1.0009 s is stored as 1000 ms.
-            set { iGPSMillisecond = (long)(value * cdMSecs); }
+            // Rounded, not truncated: 1.001 * 1000 is 1000.9999999999999 in a double.
+            set { iGPSMillisecond = (long)Math.Round(value * cdMSecs); }
         }
 
         public long Millisecond

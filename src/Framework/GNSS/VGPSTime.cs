@@ -126,7 +126,7 @@ namespace Torvoza.Framework.GNSS
 
             int iHeure = (int)(remainder % lSECONDES_HEURE);
             int iMinute = (int)(iHeure % lSECONDES_MINUTE);
-            int iSecond = (int)(Math.Floor(1000 * Math.IEEERemainder(julian.Second, 1)));
+            int iSecond = (int)(Math.Round(1000 * Math.IEEERemainder(julian.Second, 1)));
 
             if (iSecond < 0)
             {
