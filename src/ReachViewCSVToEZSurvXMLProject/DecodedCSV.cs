@@ -56,7 +56,7 @@ namespace Torvoza.ReachViewCSVToEZSurvXMLProject
         {
             // ToUpper depends on the current culture, and a null Solution throws here.
             if (Solution.ToUpper() == "FIX")
-                return (int)Enums.OnPoz.SlnTypeStd.SINGLE;
+                return (int)Enums.OnPoz.SlnTypeStd.DIFFERENTIAL;
             else if (Solution.ToUpper() == "FLOAT")
                 return (int)Enums.OnPoz.SlnTypeStd.DIFFERENTIAL;
 

@@ -45,7 +45,7 @@ namespace Torvoza.ReachViewCSVToEZSurvXMLProject.Tests
             Assert.Equal(2, sites.Count);
 
             Assert.Equal("P1", sites[0].Attributes["Id"].Value);
-            Assert.Equal("1", sites[0].Attributes["OnPozId"].Value);
+            Assert.Equal("2", sites[0].Attributes["OnPozId"].Value);
             Assert.Equal("2044", sites[0].SelectSingleNode("TimeCoverage/StartTime/@GPSWeek").Value);
             Assert.Equal("225018.007", sites[0].SelectSingleNode("TimeCoverage/StartTime/@GPSSecond").Value);
             Assert.Equal("225078", sites[0].SelectSingleNode("TimeCoverage/EndTime/@GPSSecond").Value);

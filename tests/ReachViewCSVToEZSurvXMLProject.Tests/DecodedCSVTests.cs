@@ -6,8 +6,8 @@ namespace Torvoza.ReachViewCSVToEZSurvXMLProject.Tests
     public class DecodedCSVTests
     {
         [Theory]
-        [InlineData("fix", 1)]
-        [InlineData("FIX", 1)]
+        [InlineData("fix", 2)]
+        [InlineData("FIX", 2)]
         [InlineData("FLOAT", 2)]
         [InlineData("SINGLE", 0)]
         public void SolutionStatusGivesOnPozId(string strSolution, int iExpected)
