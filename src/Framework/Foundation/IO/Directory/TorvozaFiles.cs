@@ -270,10 +270,16 @@ namespace Torvoza.Framework.Foundation.IO.Directory
 				TextWriter w = new StreamWriter(filename, true); 
 
 				base.Writer = w;  
-				base.WriteLine(line);      
+				try
+				{
+					base.WriteLine(line);      
 
-				this.Flush();
-				this.Close();
+					this.Flush();
+				}
+				finally
+				{
+					this.Close();
+				}
 			}
 			catch
 			{
