@@ -43,7 +43,7 @@ namespace Torvoza.Framework.GNSS
         private static int DayGPS(long dayJul)
         {
             //GPS Day start on sunday
-            return (int)((DayOfWeek((int)dayJul) + 1) % clDAYS_WEEK);
+            return (int)((DayOfWeek(dayJul) + 1) % clDAYS_WEEK);
         }
 
         /// <summary>
@@ -103,8 +103,7 @@ namespace Torvoza.Framework.GNSS
         {
             long Q, L, N, J;
 
-            long t = julian.JulianDate;
-            Q = t + 68569;
+            Q = julian.JulianDate + 68569;
             L = 4 * Q / 146097;
             Q = Q - (146097 * L + 3) / 4;
             N = 4000 * (Q + 1) / 1461001;
@@ -113,27 +112,27 @@ namespace Torvoza.Framework.GNSS
             int iDay = (int)(Q - 2447 * J / 80);
 
             // Whole days held in Second are carried into the day of the month.
-            int julSec = (int)(julian.Second / lSECONDES_JOURNEE);
-            iDay += julSec;
+            int iExtraDays = (int)(julian.Second / lSECONDES_JOURNEE);
+            iDay += iExtraDays;
             Q = J / 11;
 
             int iMonth = (int)(J + 2 - 12 * Q);
             int iYear = (int)(clYEARS_CENTURY * (L - 49) + N + Q);
 
-            // This is the seconds elapsed within the day; the hour is remainder / 3600 and the
+            // This is the seconds elapsed within the day; the hour is iSecondOfDay / 3600 and the
             // minute comes from the rest.
-            int remainder = (int)(julian.Second % lSECONDES_JOURNEE);
+            int iSecondOfDay = (int)(julian.Second % lSECONDES_JOURNEE);
 
-            int iHeure = (int)(remainder % lSECONDES_HEURE);
-            int iMinute = (int)(iHeure % lSECONDES_MINUTE);
-            int iSecond = (int)(Math.Round(1000 * Math.IEEERemainder(julian.Second, 1)));
+            int iSecondOfHour = (int)(iSecondOfDay % lSECONDES_HEURE);
+            int iSecondOfMinute = (int)(iSecondOfHour % lSECONDES_MINUTE);
+            int iMillisecond = (int)Math.Round(1000 * Math.IEEERemainder(julian.Second, 1));
 
-            if (iSecond < 0)
+            if (iMillisecond < 0)
             {
-                iSecond = 1000 + iSecond;
+                iMillisecond = 1000 + iMillisecond;
             }
 
-            return new DateTime((int)iYear, (int)iMonth, (int)iDay, (int)(remainder / lSECONDES_HEURE), (int)(iHeure / lSECONDES_MINUTE), (int)(iMinute), (int)iSecond);
+            return new DateTime(iYear, iMonth, iDay, (int)(iSecondOfDay / lSECONDES_HEURE), (int)(iSecondOfHour / lSECONDES_MINUTE), iSecondOfMinute, iMillisecond);
         }
 
         private static VGPSTime Julian2GPS(JulianTemps julian, bool ApplyLeapSec)
