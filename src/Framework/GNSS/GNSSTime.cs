@@ -136,7 +136,7 @@ namespace Torvoza.Framework.GNSS
         }
         #endregion
     }
-    #region LeapSecondItem class 
+    #region LeapSecondData class
 
     class LeapSecondData
     {
@@ -212,7 +212,7 @@ namespace Torvoza.Framework.GNSS
 
 
         #endregion
-        #region Construct：
+        #region Construction
         public VGPSTime()
         {
             Week = 0;
@@ -236,7 +236,7 @@ namespace Torvoza.Framework.GNSS
         {
             if (object.ReferenceEquals(sCopy, null))
                 throw new ArgumentNullException("sCopy");
-            Week = (int)sCopy.Week;
+            Week = sCopy.Week;
             Second = sCopy.Second;
         }
 
