@@ -85,11 +85,7 @@ namespace Torvoza.Framework.Foundation.IO.Directory
 				//Query in registry what is the Volume's installation folder 
 
 				//Gets the shared folder where Bin & Apps folder are for installation
-				Object infodir = Registry.GetValue(VGISharedFolderSectionName,VGISharedFolderKeyName, string.Empty);
-				
-				string strDirectory = (string) infodir;
-				
-                return strDirectory;
+				return (string)Registry.GetValue(VGISharedFolderSectionName, VGISharedFolderKeyName, string.Empty);
 			}
 		}
 
@@ -264,13 +260,9 @@ namespace Torvoza.Framework.Foundation.IO.Directory
 		{
 			try
 			{
-				Object newvalue = Registry.GetValue(TorvozaDirectories.lpctszOverrideRootFolder, strFolder, string.Empty);
-				
 				// The cast fails for a non-string value; that exception lands in the catch and
 				// gives empty.
-				string strDirectory = (string)newvalue;
-				
-				return strDirectory;
+				return (string)Registry.GetValue(TorvozaDirectories.lpctszOverrideRootFolder, strFolder, string.Empty);
 			}
 			catch
 			{
