@@ -267,9 +267,7 @@ namespace Torvoza.Framework.Foundation.IO.Directory
 		{
 			try
 			{
-				TextWriter w = new StreamWriter(filename, true); 
-
-				base.Writer = w;  
+				base.Writer = new StreamWriter(filename, true);
 				try
 				{
 					base.WriteLine(line);      
