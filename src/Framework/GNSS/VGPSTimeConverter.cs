@@ -141,31 +141,31 @@ namespace Torvoza.Framework.GNSS
             try
             {
                 // Days since the satellite-navigation epoch, Julian day 2444245.
-                long DayGps = julian.JulianDate - lGPS_JULIAN_BASE;
+                long daysSinceEpoch = julian.JulianDate - lGPS_JULIAN_BASE;
                 long tmpJulian = julian.JulianDate;
                 double julianSecond = julian.Second;
                 //Adjust day if second > 86400 or < 0 
                 if (julianSecond > lSECONDES_JOURNEE)
                 {
                     julianSecond -= lSECONDES_JOURNEE;
-                    DayGps += 1;
+                    daysSinceEpoch += 1;
                     tmpJulian += 1;
                 }
                 else if (julianSecond < 0)
                 {
                     julianSecond += lSECONDES_JOURNEE;
-                    DayGps -= 1;
+                    daysSinceEpoch -= 1;
                     tmpJulian -= 1;
                 }
 
 
-                //Adjust day if gpsDay is less then 0 
-                if (DayGps < 0)
+                //Adjust day if daysSinceEpoch is less then 0 
+                if (daysSinceEpoch < 0)
                 {
-                    DayGps -= clDAYS_WEEK - 1; //6;
+                    daysSinceEpoch -= clDAYS_WEEK - 1; //6;
                 }
 
-                gpsTemps.Week = (ushort)(DayGps / clDAYS_WEEK);
+                gpsTemps.Week = (ushort)(daysSinceEpoch / clDAYS_WEEK);
                 // The weekday uses the adjusted Julian day so it stays consistent with
                 // julianSecond.
                 long day = DayGPS(tmpJulian);
@@ -198,9 +198,9 @@ namespace Torvoza.Framework.GNSS
 
             // Number of whole days into the week. For example, 90000 s gives 1 day, so Julian day
             // 2444246 at second 3600 in week 0.
-            long JulDate = (long)(newGPSTemps.Second / lSECONDES_JOURNEE);
+            long daysIntoWeek = (long)(newGPSTemps.Second / lSECONDES_JOURNEE);
 
-            long nbrDay = (newGPSTemps.Week * clDAYS_WEEK) + JulDate;
+            long nbrDay = (newGPSTemps.Week * clDAYS_WEEK) + daysIntoWeek;
             julian.JulianDate = nbrDay + lGPS_JULIAN_BASE;
 
             julian.Second = newGPSTemps.Second % lSECONDES_JOURNEE;
